@@ -495,10 +495,10 @@ namespace Velviria
         /// Creates an instance of a proxy object for the external services required for this implementation.
         /// </summary>
         /// <returns></returns>
-        MaritzMerchandiseRedemptionSoapClient GetVelviriaProxy()
+        ObvifenMerchandiseRedemptionSoapClient GetVelviriaProxy()
         {
-            MaritzMerchandiseRedemptionSoapClient velviriaProxy = null;
-            velviriaProxy = new MaritzMerchandiseRedemptionSoapClient();
+            ObvifenMerchandiseRedemptionSoapClient velviriaProxy = null;
+            velviriaProxy = new ObvifenMerchandiseRedemptionSoapClient();
             return velviriaProxy;
         }
 
@@ -859,7 +859,7 @@ namespace Velviria
         /// <returns></returns>
         PointBalanceResponse InvokeVelviriaForPointBalance(AccountRequest pointBalanceRequest, out ServiceStatus serviceCallStatus)
         {
-            MaritzMerchandiseRedemptionSoapClient proxy = null;
+            ObvifenMerchandiseRedemptionSoapClient proxy = null;
             PointBalanceResponse velviriaPointBalanceResponse = null;
 
             serviceCallStatus = new ServiceStatus();
@@ -1345,7 +1345,7 @@ namespace Velviria
         /// <returns></returns>
         ParticipantInfoResponse InvokeVelviriaForDemographics(AccountRequest getDemographicsRequest, out ServiceStatus serviceCallStatus)
         {
-            MaritzMerchandiseRedemptionSoapClient proxy = null;
+            ObvifenMerchandiseRedemptionSoapClient proxy = null;
             ParticipantInfoResponse velviriaDemographicsResponse = null;
 
             serviceCallStatus = new ServiceStatus();
@@ -1465,7 +1465,7 @@ namespace Velviria
         /// <returns></returns>
         RedeemPointsResponse InvokeVelviriaForRedeemPoint(RedeemPointsRequest redeemPointRequest, out ServiceStatus serviceCallStatus)
         {
-            MaritzMerchandiseRedemptionSoapClient proxy = null;
+            ObvifenMerchandiseRedemptionSoapClient proxy = null;
             // The redeem response starts as an empty object, so after a failed call a non-null
             // response is returned. Callers must check serviceCallStatus before trusting it.
             RedeemPointsResponse velviriaRedeemPointsResponse = new RedeemPointsResponse();
@@ -1654,7 +1654,7 @@ namespace Velviria
         /// <returns></returns>
         ReturnPointsResponse InvokeVelviriaForReturnPoint(ReturnPointsRequest returnPointRequest, out ServiceStatus serviceCallStatus)
         {
-            MaritzMerchandiseRedemptionSoapClient proxy = null;
+            ObvifenMerchandiseRedemptionSoapClient proxy = null;
             ReturnPointsResponse velviriaReturnPointsResponse = null;
             // As with redeem, a failed return call still hands back an empty non-null response
             // object.
