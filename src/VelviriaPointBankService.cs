@@ -997,10 +997,10 @@ namespace Velviria
                             demographicsResponse.participant.contactInformation.contactInformation.addresses = new System.Collections.ObjectModel.Collection<Address>();
                             Address primaryAddress = new Address();
 
-                            // Line 2 of the single address returned by Demographics is read from
-                            // the Address2 slot, while every other field comes from Address1.
+                            // Every field of the single address returned by Demographics comes
+                            // from the Address1 slot.
                             primaryAddress.addressLine1 = velviriaDemographicsResponse.Address1.Address1;
-                            primaryAddress.addressLine2 = velviriaDemographicsResponse.Address2.Address2;
+                            primaryAddress.addressLine2 = velviriaDemographicsResponse.Address1.Address2;
                             primaryAddress.addressNickName = velviriaDemographicsResponse.Address1.AddressType;
                             primaryAddress.addressType = velviriaDemographicsResponse.Address1.AddressType.CompareTo("PRIMARY") == 1 ? "STATEMENT" : primaryAddress.addressNickName;
                             primaryAddress.city = velviriaDemographicsResponse.Address1.City;

@@ -116,6 +116,7 @@ namespace Velviria.Tests
             Assert.Equal(new[] { "555-0102", "555-0101", "555-0103" }, demographics.contactNumbers.Select(number => number.phoneNumber));
             Address address = Assert.Single(demographics.addresses);
             Assert.Equal("12 Harbor Road", address.addressLine1);
+            Assert.Equal("Suite 200", address.addressLine2);
             Assert.Equal("62701", address.postalCode);
             Assert.Equal("SUMP", result.participant.participantIdentity.accountParms.Single(parm => parm.parmName == "ProductSegment").parmValue);
         }
