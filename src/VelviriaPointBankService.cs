@@ -898,6 +898,11 @@ namespace Velviria
             }
             finally
             {
+                // The client is released after every call: aborted if the call faulted it.
+                if (proxy != null && proxy.State == CommunicationState.Faulted)
+                    proxy.Abort();
+                else if (proxy != null)
+                    proxy.Close();
                 proxy = null;
             }
 
@@ -1002,7 +1007,7 @@ namespace Velviria
                             primaryAddress.addressLine1 = velviriaDemographicsResponse.Address1.Address1;
                             primaryAddress.addressLine2 = velviriaDemographicsResponse.Address1.Address2;
                             primaryAddress.addressNickName = velviriaDemographicsResponse.Address1.AddressType;
-                            primaryAddress.addressType = velviriaDemographicsResponse.Address1.AddressType.CompareTo("PRIMARY") == 1 ? "STATEMENT" : primaryAddress.addressNickName;
+                            primaryAddress.addressType = velviriaDemographicsResponse.Address1.AddressType.CompareTo("PRIMARY") == 0 ? "STATEMENT" : primaryAddress.addressNickName;
                             primaryAddress.city = velviriaDemographicsResponse.Address1.City;
                             primaryAddress.stateProvince = velviriaDemographicsResponse.Address1.StateProvince;
                             primaryAddress.postalCode = velviriaDemographicsResponse.Address1.PostalCode;
@@ -1013,7 +1018,7 @@ namespace Velviria
                             //Currently the WCF service requires a list of "Account parameters" which they will use as per their business logic. Velviria is sending in an additional field
                             //called "BusinessUnit" which needs to be sent back in the List<accountparameter> collection. We send it back as key value pairs in which 
                             //Product segment is the the key and Business Unit is the value.
-                            if (!(velviriaDemographicsResponse.businessunit == null && !string.IsNullOrWhiteSpace(velviriaDemographicsResponse.businessunit)))
+                            if (!(velviriaDemographicsResponse.businessunit == null || string.IsNullOrWhiteSpace(velviriaDemographicsResponse.businessunit)))
                             {
                                 demographicsResponse.participant.participantIdentity = new ParticipantIdentity();
                                 demographicsResponse.participant.participantIdentity.accountParms = new System.Collections.ObjectModel.Collection<AccountParm>();
@@ -1107,13 +1112,13 @@ namespace Velviria
 
                                         demographicsResponse.participant.contactInformation = new IndividualInformation();
                                         demographicsResponse.participant.contactInformation.contactInformation = new ParticipantDemographics();
-                                        demographicsResponse.participant.contactInformation.contactInformation.emailAddress = velviriaDemographicsResponse.Demographics.EmailAddress;
+                                        demographicsResponse.participant.contactInformation.contactInformation.emailAddress = velviriaDemographicsResponse.Demographics?.EmailAddress;
 
                                         // Unlike Demographics, AccountInfo adds a phone entry only
                                         // when that number is non-blank. The collection is created
                                         // lazily and stays null if all three phone numbers are
                                         // blank.
-                                        if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.Demographics.HomePhone))
+                                        if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.Demographics?.HomePhone))
                                         {
                                             if (demographicsResponse.participant.contactInformation.contactInformation.contactNumbers == null)
                                                 demographicsResponse.participant.contactInformation.contactInformation.contactNumbers = new System.Collections.ObjectModel.Collection<ContactNumber>();
@@ -1121,7 +1126,7 @@ namespace Velviria
                                             homePhone.phoneNumber = velviriaDemographicsResponse.Demographics.HomePhone;
                                             demographicsResponse.participant.contactInformation.contactInformation.contactNumbers.Add(homePhone);
                                         }
-                                        if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.Demographics.BusinessPhone))
+                                        if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.Demographics?.BusinessPhone))
                                         {
                                             if (demographicsResponse.participant.contactInformation.contactInformation.contactNumbers == null)
                                                 demographicsResponse.participant.contactInformation.contactInformation.contactNumbers = new System.Collections.ObjectModel.Collection<ContactNumber>();
@@ -1130,7 +1135,7 @@ namespace Velviria
                                             demographicsResponse.participant.contactInformation.contactInformation.contactNumbers.Add(officePhone);
                                         }
 
-                                        if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.Demographics.FaxPhone))
+                                        if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.Demographics?.FaxPhone))
                                         {
                                             if (demographicsResponse.participant.contactInformation.contactInformation.contactNumbers == null)
                                                 demographicsResponse.participant.contactInformation.contactInformation.contactNumbers = new System.Collections.ObjectModel.Collection<ContactNumber>();
@@ -1229,7 +1234,7 @@ namespace Velviria
                                             }
                                         }
 
-                                        if (!(velviriaDemographicsResponse.businessunit == null && !string.IsNullOrWhiteSpace(velviriaDemographicsResponse.businessunit)))
+                                        if (!(velviriaDemographicsResponse.businessunit == null || string.IsNullOrWhiteSpace(velviriaDemographicsResponse.businessunit)))
                                         {
                                             demographicsResponse.participant.participantIdentity.accountParms = new System.Collections.ObjectModel.Collection<AccountParm>();
                                             AccountParm accountparm = new AccountParm();
@@ -1379,6 +1384,11 @@ namespace Velviria
             }
             finally
             {
+                // The client is released after every call: aborted if the call faulted it.
+                if (proxy != null && proxy.State == CommunicationState.Faulted)
+                    proxy.Abort();
+                else if (proxy != null)
+                    proxy.Close();
                 proxy = null;
             }
 
@@ -1499,6 +1509,11 @@ namespace Velviria
             }
             finally
             {
+                // The client is released after every call: aborted if the call faulted it.
+                if (proxy != null && proxy.State == CommunicationState.Faulted)
+                    proxy.Abort();
+                else if (proxy != null)
+                    proxy.Close();
                 proxy = null;
             }
 
@@ -1688,6 +1703,11 @@ namespace Velviria
             }
             finally
             {
+                // The client is released after every call: aborted if the call faulted it.
+                if (proxy != null && proxy.State == CommunicationState.Faulted)
+                    proxy.Abort();
+                else if (proxy != null)
+                    proxy.Close();
                 proxy = null;
             }
 

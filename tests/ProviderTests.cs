@@ -117,6 +117,7 @@ namespace Velviria.Tests
             Address address = Assert.Single(demographics.addresses);
             Assert.Equal("12 Harbor Road", address.addressLine1);
             Assert.Equal("Suite 200", address.addressLine2);
+            Assert.Equal("STATEMENT", address.addressType);
             Assert.Equal("62701", address.postalCode);
             Assert.Equal("SUMP", result.participant.participantIdentity.accountParms.Single(parm => parm.parmName == "ProductSegment").parmValue);
         }
