@@ -503,6 +503,20 @@ namespace Velviria
         }
 
         /// <summary>
+        /// Releases a proxy object made by GetVelviriaProxy after its call: aborted if the call faulted it, else closed.
+        /// </summary>
+        /// <param name="velviriaProxy"></param>
+        void ReleaseVelviriaProxy(ObvifenMerchandiseRedemptionSoapClient velviriaProxy)
+        {
+            if (velviriaProxy == null)
+                return;
+            if (velviriaProxy.State == CommunicationState.Faulted)
+                velviriaProxy.Abort();
+            else
+                velviriaProxy.Close();
+        }
+
+        /// <summary>
         /// This method initializes the response returned by the PointBalance service call.
         /// </summary>
         /// <returns></returns>
@@ -898,11 +912,7 @@ namespace Velviria
             }
             finally
             {
-                // The client is released after every call: aborted if the call faulted it.
-                if (proxy != null && proxy.State == CommunicationState.Faulted)
-                    proxy.Abort();
-                else if (proxy != null)
-                    proxy.Close();
+                ReleaseVelviriaProxy(proxy);
                 proxy = null;
             }
 
@@ -1384,11 +1394,7 @@ namespace Velviria
             }
             finally
             {
-                // The client is released after every call: aborted if the call faulted it.
-                if (proxy != null && proxy.State == CommunicationState.Faulted)
-                    proxy.Abort();
-                else if (proxy != null)
-                    proxy.Close();
+                ReleaseVelviriaProxy(proxy);
                 proxy = null;
             }
 
@@ -1509,11 +1515,7 @@ namespace Velviria
             }
             finally
             {
-                // The client is released after every call: aborted if the call faulted it.
-                if (proxy != null && proxy.State == CommunicationState.Faulted)
-                    proxy.Abort();
-                else if (proxy != null)
-                    proxy.Close();
+                ReleaseVelviriaProxy(proxy);
                 proxy = null;
             }
 
@@ -1703,11 +1705,7 @@ namespace Velviria
             }
             finally
             {
-                // The client is released after every call: aborted if the call faulted it.
-                if (proxy != null && proxy.State == CommunicationState.Faulted)
-                    proxy.Abort();
-                else if (proxy != null)
-                    proxy.Close();
+                ReleaseVelviriaProxy(proxy);
                 proxy = null;
             }
 
