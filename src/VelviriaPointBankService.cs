@@ -497,9 +497,7 @@ namespace Velviria
         /// <returns></returns>
         ObvifenMerchandiseRedemptionSoapClient GetVelviriaProxy()
         {
-            ObvifenMerchandiseRedemptionSoapClient velviriaProxy = null;
-            velviriaProxy = new ObvifenMerchandiseRedemptionSoapClient();
-            return velviriaProxy;
+            return new ObvifenMerchandiseRedemptionSoapClient();
         }
 
         /// <summary>
@@ -570,7 +568,7 @@ namespace Velviria
                             //this is a workaround for situations when getting a failure message like
                             //{"Service returned an invalid state for request. 'Invalid ws_request request:wrong account number'"}
                             if (!string.IsNullOrWhiteSpace(velviriaPointBalanceResponse.PointBalanceFailure.failureMessage))
-                                _failureMessage = velviriaPointBalanceResponse.PointBalanceFailure.failureMessage.ToString();
+                                _failureMessage = velviriaPointBalanceResponse.PointBalanceFailure.failureMessage;
                             pointBalanceResponse.status = GetMarsStatusFromVelviriaResponse(velviriaPointBalanceResponse.PointBalanceFailure, _failureMessage);
                         }
                     }
@@ -819,7 +817,7 @@ namespace Velviria
                             // ends up holding the bare value.
                             foreach (KeyValuePair<string, string> parameter in parameters)
                             {
-                                statusMessage = statusMessage.Replace(string.Format("{0}", parameter.Key), parameter.Value);
+                                statusMessage = statusMessage.Replace(parameter.Key, parameter.Value);
                                 statusMessage = statusMessage.Replace("{", "");
                                 statusMessage = statusMessage.Replace("}", "");
                             }
@@ -913,7 +911,6 @@ namespace Velviria
             finally
             {
                 ReleaseVelviriaProxy(proxy);
-                proxy = null;
             }
 
             // On failure this returns null, because the response is only assigned when the call
@@ -1028,7 +1025,7 @@ namespace Velviria
                             //Currently the WCF service requires a list of "Account parameters" which they will use as per their business logic. Velviria is sending in an additional field
                             //called "BusinessUnit" which needs to be sent back in the List<accountparameter> collection. We send it back as key value pairs in which 
                             //Product segment is the the key and Business Unit is the value.
-                            if (!(velviriaDemographicsResponse.businessunit == null || string.IsNullOrWhiteSpace(velviriaDemographicsResponse.businessunit)))
+                            if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.businessunit))
                             {
                                 demographicsResponse.participant.participantIdentity = new ParticipantIdentity();
                                 demographicsResponse.participant.participantIdentity.accountParms = new System.Collections.ObjectModel.Collection<AccountParm>();
@@ -1046,7 +1043,7 @@ namespace Velviria
                             //this is a workaround for situations when getting a failure message like
                             //{"Service returned an invalid state for request. 'Invalid ws_request request:wrong account number'"}
                             if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.ParticipantResponse.failureMessage))
-                                _failureMessage = velviriaDemographicsResponse.ParticipantResponse.failureMessage.ToString();
+                                _failureMessage = velviriaDemographicsResponse.ParticipantResponse.failureMessage;
                             demographicsResponse.status = GetMarsStatusFromVelviriaResponse(velviriaDemographicsResponse.ParticipantResponse, _failureMessage);
                         }
                     }
@@ -1096,12 +1093,11 @@ namespace Velviria
                             demographicsResponse.participant.participantIdentity.accountIdentifier = velviriaDemographicsResponse.AccountNumber;
 
                             // Now invoke a different web service that returnns Point Balance and compile all the information to be created in the WCF response. 
-                            PointBalanceResponse velviriaPointBalanceResponse = new PointBalanceResponse();
-                             // AccountInfo makes a second Velviria call for the balance, reusing
-                             // the same account request as the participant info call.
-                             // serviceCallStatus is overwritten here, so the checks below reflect
-                             // only the balance call.
-                             velviriaPointBalanceResponse = InvokeVelviriaForPointBalance(pParticipantInfoRequest, out serviceCallStatus);
+                            // AccountInfo makes a second Velviria call for the balance, reusing
+                            // the same account request as the participant info call.
+                            // serviceCallStatus is overwritten here, so the checks below reflect
+                            // only the balance call.
+                            PointBalanceResponse velviriaPointBalanceResponse = InvokeVelviriaForPointBalance(pParticipantInfoRequest, out serviceCallStatus);
                             if (serviceCallStatus.StatusCode == GetStatusCodeFromErrorMessage(ErrorFields.SUCCESS))
                             {
                                 if (velviriaPointBalanceResponse != null)
@@ -1244,7 +1240,7 @@ namespace Velviria
                                             }
                                         }
 
-                                        if (!(velviriaDemographicsResponse.businessunit == null || string.IsNullOrWhiteSpace(velviriaDemographicsResponse.businessunit)))
+                                        if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.businessunit))
                                         {
                                             demographicsResponse.participant.participantIdentity.accountParms = new System.Collections.ObjectModel.Collection<AccountParm>();
                                             AccountParm accountparm = new AccountParm();
@@ -1260,7 +1256,7 @@ namespace Velviria
                                         //this is a workaround for situations when getting a failure message like
                                         //{"Service returned an invalid state for request. 'Invalid ws_request request:wrong account number'"}
                                         if (!string.IsNullOrWhiteSpace(velviriaPointBalanceResponse.PointBalanceFailure.failureMessage))
-                                            _failureMessage = velviriaPointBalanceResponse.PointBalanceFailure.failureMessage.ToString();
+                                            _failureMessage = velviriaPointBalanceResponse.PointBalanceFailure.failureMessage;
                                         // A balance failure returns at once with the balance
                                         // failure status. Any demographics already copied into the
                                         // response are sent back along with it.
@@ -1281,7 +1277,7 @@ namespace Velviria
                             //this is a workaround for situations when getting a failure message like
                             //{"Service returned an invalid state for request. 'Invalid ws_request request:wrong account number'"}
                             if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.ParticipantResponse.failureMessage))
-                                _failureMessage = velviriaDemographicsResponse.ParticipantResponse.failureMessage.ToString();
+                                _failureMessage = velviriaDemographicsResponse.ParticipantResponse.failureMessage;
                             demographicsResponse.status = GetMarsStatusFromVelviriaResponse(velviriaDemographicsResponse.ParticipantResponse, _failureMessage);
                         }
                     }
@@ -1395,7 +1391,6 @@ namespace Velviria
             finally
             {
                 ReleaseVelviriaProxy(proxy);
-                proxy = null;
             }
 
             return velviriaDemographicsResponse;
@@ -1428,7 +1423,6 @@ namespace Velviria
                         if (velviriaRedeemPointsResponse.redeemPointsSuccess)
                         {
                             redeemPointResponse.transactionInformation = new TransactionInformation();
-                            redeemPointResponse.status = new ServiceStatus();
                             // On success, the partner's transactionNumber becomes the reference
                             // code the caller uses for later returns or cancels of this
                             // redemption.
@@ -1440,7 +1434,7 @@ namespace Velviria
                             //this is a workaround for situations when getting a failure message like
                             //{"Service returned an invalid state for request. 'Invalid ws_request request:wrong account number'"}
                             if (!string.IsNullOrWhiteSpace(velviriaRedeemPointsResponse.RedeemPointsFailure.failureMessage))
-                                _failureMessage = velviriaRedeemPointsResponse.RedeemPointsFailure.failureMessage.ToString();
+                                _failureMessage = velviriaRedeemPointsResponse.RedeemPointsFailure.failureMessage;
                             // The Velviria failure flags are mapped to a platform status. Only a
                             // FAILOVER_SUCCESS result, which is what a pre-existing transaction
                             // maps to, goes on to carry a transaction reference back to the
@@ -1516,7 +1510,6 @@ namespace Velviria
             finally
             {
                 ReleaseVelviriaProxy(proxy);
-                proxy = null;
             }
 
             return velviriaRedeemPointsResponse;
@@ -1638,7 +1631,6 @@ namespace Velviria
                         if (velviriaReturnPointsResponse.returnPointsSuccess)
                         {
                             returnPointResponse.transactionInformation = new TransactionInformation();
-                            returnPointResponse.status = new ServiceStatus();
                             returnPointResponse.transactionInformation.transactionReferenceCode = velviriaReturnPointsResponse.transactionNumber;
                             returnPointResponse.status = PopulateStatus(ErrorFields.SUCCESS, new Dictionary<string, string>(), true);
                         }
@@ -1647,7 +1639,7 @@ namespace Velviria
                             //this is a workaround for situations when getting a failure message like
                             //{"Service returned an invalid state for request. 'Invalid ws_request request:wrong account number'"}
                             if (!string.IsNullOrWhiteSpace(velviriaReturnPointsResponse.ReturnPointsFailureResponse.failureMessage))
-                                _failureMessage = velviriaReturnPointsResponse.ReturnPointsFailureResponse.failureMessage.ToString();
+                                _failureMessage = velviriaReturnPointsResponse.ReturnPointsFailureResponse.failureMessage;
                             returnPointResponse.status = GetMarsStatusFromVelviriaResponse(velviriaReturnPointsResponse.ReturnPointsFailureResponse, _failureMessage);
                         }
                     }
@@ -1672,10 +1664,9 @@ namespace Velviria
         ReturnPointsResponse InvokeVelviriaForReturnPoint(ReturnPointsRequest returnPointRequest, out ServiceStatus serviceCallStatus)
         {
             ObvifenMerchandiseRedemptionSoapClient proxy = null;
-            ReturnPointsResponse velviriaReturnPointsResponse = null;
             // As with redeem, a failed return call still hands back an empty non-null response
             // object.
-            velviriaReturnPointsResponse = new ReturnPointsResponse();
+            ReturnPointsResponse velviriaReturnPointsResponse = new ReturnPointsResponse();
             serviceCallStatus = new ServiceStatus();
 
             try
@@ -1706,7 +1697,6 @@ namespace Velviria
             finally
             {
                 ReleaseVelviriaProxy(proxy);
-                proxy = null;
             }
 
             return velviriaReturnPointsResponse;
@@ -1821,7 +1811,6 @@ namespace Velviria
                         if (velviriaReturnPointsResponse.returnPointsSuccess)
                         {
                             cancelPointResponse.transactionInformation = new TransactionInformation();
-                            cancelPointResponse.status = new ServiceStatus();
                             cancelPointResponse.transactionInformation.transactionReferenceCode = velviriaReturnPointsResponse.transactionNumber;
                             cancelPointResponse.status = PopulateStatus(ErrorFields.SUCCESS, new Dictionary<string, string>(), true);
                         }
@@ -1830,7 +1819,7 @@ namespace Velviria
                             //this is a workaround for situations when getting a failure message like
                             //{"Service returned an invalid state for request. 'Invalid ws_request request:wrong account number'"}
                             if (!string.IsNullOrWhiteSpace(velviriaReturnPointsResponse.ReturnPointsFailureResponse.failureMessage))
-                                _failureMessage = velviriaReturnPointsResponse.ReturnPointsFailureResponse.failureMessage.ToString();
+                                _failureMessage = velviriaReturnPointsResponse.ReturnPointsFailureResponse.failureMessage;
                             // Cancel failures go through the return-failure mapping, so they get
                             // the same status codes as returns.
                             cancelPointResponse.status = GetMarsStatusFromVelviriaResponse(velviriaReturnPointsResponse.ReturnPointsFailureResponse, _failureMessage);
@@ -1950,10 +1939,9 @@ namespace Velviria
                 // name comes from marsEvent, which must already be set by the calling operation.
                 providerEvent = InitializeEvent(providerName + "." + operationName, marsEvent.ClientName, parentEvent);
 
-                MMSEvent providerEventMMS = providerEvent as MMSEvent;
                 // The event is recorded once here as in progress, and again by UpdateProviderEvent
                 // with its end time and mode.
-                EventServiceHelper.CreateEvent(providerEventMMS);
+                EventServiceHelper.CreateEvent(providerEvent as MMSEvent);
             }
             catch 
             {
@@ -1972,8 +1960,7 @@ namespace Velviria
             {
                 providerEvent.EndDateTime = DateTime.Now;
                 providerEvent.Mode = mode;
-                MMSEvent providerEventMMS = providerEvent as MMSEvent;
-                EventServiceHelper.CreateEvent(providerEventMMS);
+                EventServiceHelper.CreateEvent(providerEvent as MMSEvent);
             }
             catch 
             {
