@@ -1071,7 +1071,7 @@ namespace Velviria
         {
             ServiceStatus serviceCallStatus;
             ParticipantInfoResponse velviriaDemographicsResponse;
-            AccountInfoSearchResult demographicsResponse = new AccountInfoSearchResult();
+            AccountInfoSearchResult accountInfoResponse = new AccountInfoSearchResult();
 
             try
             {
@@ -1084,13 +1084,13 @@ namespace Velviria
                         if (velviriaDemographicsResponse.participantInfoSuccess)
                         {
                             // Account number and demographics are taken from the velviriaDemographicsResponse and populated in WCF Response.
-                            demographicsResponse.participant = new Participant();
-                            demographicsResponse.participant.participantIdentity = new ParticipantIdentity();
-                            demographicsResponse.participant.pointBalance = new ParticipantPointBalance();
-                            demographicsResponse.participant.participantConfigurations = new ParticipantConfigurations();
+                            accountInfoResponse.participant = new Participant();
+                            accountInfoResponse.participant.participantIdentity = new ParticipantIdentity();
+                            accountInfoResponse.participant.pointBalance = new ParticipantPointBalance();
+                            accountInfoResponse.participant.participantConfigurations = new ParticipantConfigurations();
                             // The account number is taken from Velviria's reply, not from the
                             // request, so the caller sees the identifier as the partner knows it.
-                            demographicsResponse.participant.participantIdentity.accountIdentifier = velviriaDemographicsResponse.AccountNumber;
+                            accountInfoResponse.participant.participantIdentity.accountIdentifier = velviriaDemographicsResponse.AccountNumber;
 
                             // Now invoke a different web service that returnns Point Balance and compile all the information to be created in the WCF response. 
                             // AccountInfo makes a second Velviria call for the balance, reusing
@@ -1109,16 +1109,16 @@ namespace Velviria
                                         // "250.00" becomes "250".
                                         if (velviriaPointBalanceResponse.pointBalance.IndexOf('.') > 0)
                                         {
-                                            demographicsResponse.participant.pointBalance.pointBalance = velviriaPointBalanceResponse.pointBalance.Substring(0, velviriaPointBalanceResponse.pointBalance.IndexOf('.'));
+                                            accountInfoResponse.participant.pointBalance.pointBalance = velviriaPointBalanceResponse.pointBalance.Substring(0, velviriaPointBalanceResponse.pointBalance.IndexOf('.'));
                                         }
                                         else
                                         {
-                                            demographicsResponse.participant.pointBalance.pointBalance = velviriaPointBalanceResponse.pointBalance;
+                                            accountInfoResponse.participant.pointBalance.pointBalance = velviriaPointBalanceResponse.pointBalance;
                                         }
 
-                                        demographicsResponse.participant.contactInformation = new IndividualInformation();
-                                        demographicsResponse.participant.contactInformation.contactInformation = new ParticipantDemographics();
-                                        demographicsResponse.participant.contactInformation.contactInformation.emailAddress = velviriaDemographicsResponse.Demographics?.EmailAddress;
+                                        accountInfoResponse.participant.contactInformation = new IndividualInformation();
+                                        accountInfoResponse.participant.contactInformation.contactInformation = new ParticipantDemographics();
+                                        accountInfoResponse.participant.contactInformation.contactInformation.emailAddress = velviriaDemographicsResponse.Demographics?.EmailAddress;
 
                                         // Unlike Demographics, AccountInfo adds a phone entry only
                                         // when that number is non-blank. The collection is created
@@ -1126,44 +1126,44 @@ namespace Velviria
                                         // blank.
                                         if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.Demographics?.HomePhone))
                                         {
-                                            if (demographicsResponse.participant.contactInformation.contactInformation.contactNumbers == null)
-                                                demographicsResponse.participant.contactInformation.contactInformation.contactNumbers = new System.Collections.ObjectModel.Collection<ContactNumber>();
+                                            if (accountInfoResponse.participant.contactInformation.contactInformation.contactNumbers == null)
+                                                accountInfoResponse.participant.contactInformation.contactInformation.contactNumbers = new System.Collections.ObjectModel.Collection<ContactNumber>();
                                             ContactNumber homePhone = new ContactNumber();
                                             homePhone.phoneNumber = velviriaDemographicsResponse.Demographics.HomePhone;
-                                            demographicsResponse.participant.contactInformation.contactInformation.contactNumbers.Add(homePhone);
+                                            accountInfoResponse.participant.contactInformation.contactInformation.contactNumbers.Add(homePhone);
                                         }
                                         if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.Demographics?.BusinessPhone))
                                         {
-                                            if (demographicsResponse.participant.contactInformation.contactInformation.contactNumbers == null)
-                                                demographicsResponse.participant.contactInformation.contactInformation.contactNumbers = new System.Collections.ObjectModel.Collection<ContactNumber>();
+                                            if (accountInfoResponse.participant.contactInformation.contactInformation.contactNumbers == null)
+                                                accountInfoResponse.participant.contactInformation.contactInformation.contactNumbers = new System.Collections.ObjectModel.Collection<ContactNumber>();
                                             ContactNumber officePhone = new ContactNumber();
                                             officePhone.phoneNumber = velviriaDemographicsResponse.Demographics.BusinessPhone;
-                                            demographicsResponse.participant.contactInformation.contactInformation.contactNumbers.Add(officePhone);
+                                            accountInfoResponse.participant.contactInformation.contactInformation.contactNumbers.Add(officePhone);
                                         }
 
                                         if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.Demographics?.FaxPhone))
                                         {
-                                            if (demographicsResponse.participant.contactInformation.contactInformation.contactNumbers == null)
-                                                demographicsResponse.participant.contactInformation.contactInformation.contactNumbers = new System.Collections.ObjectModel.Collection<ContactNumber>();
+                                            if (accountInfoResponse.participant.contactInformation.contactInformation.contactNumbers == null)
+                                                accountInfoResponse.participant.contactInformation.contactInformation.contactNumbers = new System.Collections.ObjectModel.Collection<ContactNumber>();
                                             ContactNumber fax = new ContactNumber();
                                             fax.phoneNumber = velviriaDemographicsResponse.Demographics.FaxPhone;
-                                            demographicsResponse.participant.contactInformation.contactInformation.contactNumbers.Add(fax);
+                                            accountInfoResponse.participant.contactInformation.contactInformation.contactNumbers.Add(fax);
                                         }
 
                                         if (velviriaDemographicsResponse.Demographics != null)
                                         {
                                             // Contact name
-                                            demographicsResponse.participant.contactInformation.contactInformation.contactName = new ContactName();
-                                            demographicsResponse.participant.contactInformation.contactInformation.contactName.firstName = velviriaDemographicsResponse.Demographics.FirstName;
-                                            demographicsResponse.participant.contactInformation.contactInformation.contactName.lastName = velviriaDemographicsResponse.Demographics.LastName;
-                                            demographicsResponse.participant.contactInformation.contactInformation.contactName.middleInitial = velviriaDemographicsResponse.Demographics.MiddleInitial;
+                                            accountInfoResponse.participant.contactInformation.contactInformation.contactName = new ContactName();
+                                            accountInfoResponse.participant.contactInformation.contactInformation.contactName.firstName = velviriaDemographicsResponse.Demographics.FirstName;
+                                            accountInfoResponse.participant.contactInformation.contactInformation.contactName.lastName = velviriaDemographicsResponse.Demographics.LastName;
+                                            accountInfoResponse.participant.contactInformation.contactInformation.contactName.middleInitial = velviriaDemographicsResponse.Demographics.MiddleInitial;
                                             // accountName is set inside the Demographics null
                                             // check, together with the contact name.
-                                            demographicsResponse.participant.participantConfigurations.accountName = velviriaDemographicsResponse.AccountName;
+                                            accountInfoResponse.participant.participantConfigurations.accountName = velviriaDemographicsResponse.AccountName;
 
                                             //addresses
                                             // Create the collection
-                                            demographicsResponse.participant.contactInformation.contactInformation.addresses = new System.Collections.ObjectModel.Collection<Address>();
+                                            accountInfoResponse.participant.contactInformation.contactInformation.addresses = new System.Collections.ObjectModel.Collection<Address>();
                                             // An address slot is copied only if at least one of
                                             // line 1, city, state, postal code or country is
                                             // non-blank. Empty slots from the partner never show
@@ -1183,7 +1183,7 @@ namespace Velviria
                                                     tempAddress.addressType = "NICKNAME";
                                                 tempAddress.postalCode = velviriaDemographicsResponse.Address1.PostalCode;
                                                 tempAddress.countryCode = velviriaDemographicsResponse.Address1.CountryCode;
-                                                demographicsResponse.participant.contactInformation.contactInformation.addresses.Add(tempAddress);
+                                                accountInfoResponse.participant.contactInformation.contactInformation.addresses.Add(tempAddress);
                                             }
 
                                             // Address2 follows the same rule as Address1. Each
@@ -1202,7 +1202,7 @@ namespace Velviria
                                                     tempAddress.addressType = "NICKNAME";
                                                 tempAddress.postalCode = velviriaDemographicsResponse.Address2.PostalCode;
                                                 tempAddress.countryCode = velviriaDemographicsResponse.Address2.CountryCode;
-                                                demographicsResponse.participant.contactInformation.contactInformation.addresses.Add(tempAddress);
+                                                accountInfoResponse.participant.contactInformation.contactInformation.addresses.Add(tempAddress);
                                             }
 
                                             // Address3 is filtered and typed in the same way as
@@ -1219,7 +1219,7 @@ namespace Velviria
                                                     tempAddress.addressType = "NICKNAME";
                                                 tempAddress.postalCode = velviriaDemographicsResponse.Address3.PostalCode;
                                                 tempAddress.countryCode = velviriaDemographicsResponse.Address3.CountryCode;
-                                                demographicsResponse.participant.contactInformation.contactInformation.addresses.Add(tempAddress);
+                                                accountInfoResponse.participant.contactInformation.contactInformation.addresses.Add(tempAddress);
                                             }
 
                                             // Address4 is filtered and typed in the same way as
@@ -1236,20 +1236,20 @@ namespace Velviria
                                                     tempAddress.addressType = "NICKNAME";
                                                 tempAddress.postalCode = velviriaDemographicsResponse.Address4.PostalCode;
                                                 tempAddress.countryCode = velviriaDemographicsResponse.Address4.CountryCode;
-                                                demographicsResponse.participant.contactInformation.contactInformation.addresses.Add(tempAddress);
+                                                accountInfoResponse.participant.contactInformation.contactInformation.addresses.Add(tempAddress);
                                             }
                                         }
 
                                         if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.businessunit))
                                         {
-                                            demographicsResponse.participant.participantIdentity.accountParms = new System.Collections.ObjectModel.Collection<AccountParm>();
+                                            accountInfoResponse.participant.participantIdentity.accountParms = new System.Collections.ObjectModel.Collection<AccountParm>();
                                             AccountParm accountparm = new AccountParm();
                                             accountparm.parmName = "ProductSegment";
                                             accountparm.parmValue = velviriaDemographicsResponse.businessunit;
-                                            demographicsResponse.participant.participantIdentity.accountParms.Add(accountparm);
+                                            accountInfoResponse.participant.participantIdentity.accountParms.Add(accountparm);
                                         }
 
-                                        demographicsResponse.status = PopulateStatus(ErrorFields.SUCCESS, new Dictionary<string, string>(), true);
+                                        accountInfoResponse.status = PopulateStatus(ErrorFields.SUCCESS, new Dictionary<string, string>(), true);
                                     }
                                     else
                                     {
@@ -1260,8 +1260,8 @@ namespace Velviria
                                         // A balance failure returns at once with the balance
                                         // failure status. Any demographics already copied into the
                                         // response are sent back along with it.
-                                        demographicsResponse.status = GetMarsStatusFromVelviriaResponse(velviriaPointBalanceResponse.PointBalanceFailure, _failureMessage);
-                                        return demographicsResponse;
+                                        accountInfoResponse.status = GetMarsStatusFromVelviriaResponse(velviriaPointBalanceResponse.PointBalanceFailure, _failureMessage);
+                                        return accountInfoResponse;
                                     }
                                 }
                             }
@@ -1269,7 +1269,7 @@ namespace Velviria
                             {
                                 // The balance call itself failed, by timeout or exception, so its
                                 // status replaces any success from the participant info call.
-                                demographicsResponse.status = serviceCallStatus;
+                                accountInfoResponse.status = serviceCallStatus;
                             }
                         }
                         else
@@ -1278,16 +1278,16 @@ namespace Velviria
                             //{"Service returned an invalid state for request. 'Invalid ws_request request:wrong account number'"}
                             if (!string.IsNullOrWhiteSpace(velviriaDemographicsResponse.ParticipantResponse.failureMessage))
                                 _failureMessage = velviriaDemographicsResponse.ParticipantResponse.failureMessage;
-                            demographicsResponse.status = GetMarsStatusFromVelviriaResponse(velviriaDemographicsResponse.ParticipantResponse, _failureMessage);
+                            accountInfoResponse.status = GetMarsStatusFromVelviriaResponse(velviriaDemographicsResponse.ParticipantResponse, _failureMessage);
                         }
                     }
                 }
                 else
                 {
-                    demographicsResponse.status = serviceCallStatus;
+                    accountInfoResponse.status = serviceCallStatus;
                 }
 
-                return demographicsResponse;
+                return accountInfoResponse;
             }
             catch 
             {
